@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Microsoft.Win32;
 
 namespace Dalrarel.Forms
 {
@@ -9,10 +10,15 @@ namespace Dalrarel.Forms
     {
         private CheckBox runAuto;
         private System.ComponentModel.IContainer components = null;
+        private const string RUN_KEY = @"Software\Microsoft\Windows\CurrentVersion\Run";
 
         public DalrarelSet()
         {
             InitializeComponent();
+            using (RegistryKey run = Registry.CurrentUser.CreateSubKey(RUN_KEY))
+            {
+                runAuto.Checked = run.GetValue("Dalrarel") != null;
+            }
         }
 
         /// <summary>
@@ -21,13 +27,16 @@ namespace Dalrarel.Forms
         /// </summary>
         private void runAuto_CheckedChanged(object sender, EventArgs e)
         {
-            if (runAuto.Checked)
+            using (RegistryKey run = Registry.CurrentUser.CreateSubKey(RUN_KEY))
             {
-
-            }
-            else
-            {
-
+                if (runAuto.Checked)
+                {
+                    run.SetValue("Dalrarel", Application.ExecutablePath);
+                }
+                else
+                {
+                    run.DeleteValue("Dalrarel", false);
+                }
             }
         }
 

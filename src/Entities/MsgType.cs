@@ -1,0 +1,8 @@
+namespace Entities
+{
+    public enum MsgType
+    {
+        TEXT,
+        STARTUPGROUP
+    }
+}
