@@ -34,9 +34,10 @@ namespace Dalrarel.Tests
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
             }
             server = Process.Start(new ProcessStartInfo("python3", "stubs/server.py") { WorkingDirectory = dir, UseShellExecute = false });
+            Uri api = new Uri(HttpUtil.SERVER);
             UiTest.WaitFor(() =>
             {
-                try { new TcpClient("127.0.0.1", 8090).Close(); return true; }
+                try { new TcpClient(api.Host, api.Port).Close(); return true; }
                 catch (SocketException) { return false; }
             });
         }
