@@ -103,7 +103,9 @@ def send_message(req):
     chunk = b"$%d\r\n%s\r\n" % (len(payload), payload)
     sent = 0
     for uid in group["members"]:
-        for conn in subscribers.get(uid, []) if uid != sender else []:
+        if uid == sender:
+            continue
+        for conn in subscribers.get(uid, []):
             try:
                 conn.sendall(chunk)
                 sent += 1
