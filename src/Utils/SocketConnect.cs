@@ -96,8 +96,8 @@ namespace Utils
 
             // Connect to the remote endpoint.
             socket.BeginConnect(remoteEP, new AsyncCallback(ConnectCallback), socket);
-            // Blocks until ConnectCallback signals; if EndConnect throws there, the event is never
-            // set and this wait never returns.
+            // Blocks until ConnectCallback signals, which it does whether or not the connection
+            // was made.
             connectDone.WaitOne();
 
             string heartTime = "30";
@@ -170,22 +170,42 @@ namespace Utils
                 int bytesRead = client.EndReceive(ar);
                 if (bytesRead > 0)
                 {
-                    string tempMsg = Encoding.UTF8.GetString(state.buffer, 0, bytesRead);
-                    // Only chunks starting with "$" are passed on; the replacements strip escaping
-                    // so the embedded JSON object can be parsed, and text before the first "{" is
-                    // dropped.
-                    if (tempMsg.StartsWith("$"))
+                    // The decoder keeps a character split between two reads whole.
+                    char[] chars = new char[StateObject.BufferSize];
+                    state.sb.Append(chars, 0, state.decoder.GetChars(state.buffer, 0, bytesRead, chars, 0));
+                    string rest = state.sb.ToString();
+                    int end;
+                    // A message is a "$" line followed by its payload line; any other line stands
+                    // alone. Each whole one is taken off in turn, and the unfinished rest stays in
+                    // sb until the next read.
+                    while ((end = rest.IndexOf("\r\n", rest.StartsWith("$") ? rest.IndexOf("\r\n") + 2 : 0)) >= 0)
                     {
-                        tempMsg = tempMsg.Replace("\\\\\\\"", "");
-                        tempMsg = tempMsg.Replace("\\\"", "\"");
-                        tempMsg = tempMsg.Replace("\"{", "{");
-                        tempMsg = tempMsg.Replace("}\"", "}");
-                        // Throws if the chunk has no "{"; the catch below then ends the read loop
-                        // because no further BeginReceive is issued.
-                        tempMsg = tempMsg.Substring(tempMsg.IndexOf("{"));
-                        // Runs on a thread-pool thread, not the UI thread.
-                        mainForm.onLineMsgHandle(tempMsg);
+                        string tempMsg = rest.Substring(0, end);
+                        rest = rest.Substring(end + 2);
+                        // Only messages starting with "$" are passed on; the replacements strip
+                        // escaping so the embedded JSON object can be parsed, and text before the
+                        // first "{" is dropped.
+                        try
+                        {
+                            if (tempMsg.StartsWith("$"))
+                            {
+                                tempMsg = tempMsg.Replace("\\\\\\\"", "");
+                                tempMsg = tempMsg.Replace("\\\"", "\"");
+                                tempMsg = tempMsg.Replace("\"{", "{");
+                                tempMsg = tempMsg.Replace("}\"", "}");
+                                // Throws if the message has no "{"; the catch below drops that
+                                // message and reading goes on.
+                                tempMsg = tempMsg.Substring(tempMsg.IndexOf("{"));
+                                // Runs on a thread-pool thread, not the UI thread.
+                                mainForm.onLineMsgHandle(tempMsg);
+                            }
+                        }
+                        catch (Exception e)
+                        {
+                            Console.WriteLine(e.ToString());
+                        }
                     }
+                    state.sb.Clear().Append(rest);
 
                     // Get the rest of the data.
                     client.BeginReceive(state.buffer, 0, StateObject.BufferSize, SocketFlags.None, new AsyncCallback(ReceiveCallback), state);
@@ -215,7 +235,7 @@ namespace Utils
             }
             catch (Exception e)
             {
-                e.StackTrace.ToString();
+                Console.WriteLine(e.ToString());
             }
         }
 
@@ -223,17 +243,31 @@ namespace Utils
         {
             Socket client = socket;
 
-            // Complete sending the data to the remote device.
-            int bytesSent = client.EndSend(ar);
+            try
+            {
+                // Complete sending the data to the remote device.
+                int bytesSent = client.EndSend(ar);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.ToString());
+            }
         }
 
         public void ConnectCallback(IAsyncResult ar)
         {
-            socket.EndConnect(ar);
+            try
+            {
+                socket.EndConnect(ar);
 
-            Console.WriteLine("Socket connected to {0}", socket.RemoteEndPoint.ToString());
+                Console.WriteLine("Socket connected to {0}", socket.RemoteEndPoint.ToString());
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.ToString());
+            }
 
-            // Signal that the connection has been made.
+            // Signal that the connection attempt has ended.
             connectDone.Set();
         }
 

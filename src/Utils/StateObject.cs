@@ -13,5 +13,6 @@ namespace Utils
         public Socket workSocket = null;
         public byte[] buffer = new byte[BufferSize];
         public StringBuilder sb = new StringBuilder();
+        public Decoder decoder = Encoding.UTF8.GetDecoder();
     }
 }

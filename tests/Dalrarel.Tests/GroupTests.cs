@@ -24,7 +24,10 @@ namespace Dalrarel.Tests
             Node(Find<TreeView>(dialog, "contractsTree"), "李四").Checked = true;
             TextBox search = Find<TextBox>(dialog, "personSearch");
             Raise(search, "OnEnter", System.EventArgs.Empty);
+            search.Text = "王五";
+            Label firstHit = Find<Panel>(dialog, "SearchPanel").Controls.Cast<Label>().Single();
             search.Text = "王";
+            Assert.True(firstHit.IsDisposed);
             Click(Find<Panel>(dialog, "SearchPanel").Controls.Cast<Label>().Single(l => l.Text == "王五"));
             Click(Find<Button>(dialog, "button1"));
             Find<TextBox>(dialog, "groupName").Text = "项目组";

@@ -354,8 +354,8 @@ namespace Dalrarel.Forms
             string json = "{\"baseRequest\":{\"uid\":\"" 
                 + uid 
                 +"\",\"deviceID\":\"e907195984764735\",\"deviceType\": \"android\",\"token\":\"" 
-                + token + "\"},\"topic\":\"" 
-                + topic +"\",\"memberCount\":" 
+                + token + "\"},\"topic\":" 
+                + JsonConvert.ToString(topic) +",\"memberCount\":" 
                 + memberList.Count + ",\"memberList\":" 
                 + members1 +"}";
             string result = RequestUtil.HttpPost(HttpUtil.CREATE_QUN, json, null);
@@ -591,7 +591,12 @@ namespace Dalrarel.Forms
         }
         private void searchEmployee()
         {
-            SearchPanel.Controls.Clear();
+            // The old hits are disposed, which also takes them off the panel, so their window
+            // handles are freed.
+            while (SearchPanel.Controls.Count > 0)
+            {
+                SearchPanel.Controls[0].Dispose();
+            }
             int i = 0;
             string str = personSearch.Text.Trim();
             if (str.Equals(""))
@@ -599,9 +604,9 @@ namespace Dalrarel.Forms
             SearchPanel.Show();
             foreach (TreeNode node in employees)
             {
-                // TreeNode.ToString returns the text with a "TreeNode: " prefix. The prefix is
-                // stripped for display.
-                if(node.ToString().Contains(str))
+                // Only the name is searched. TreeNode.ToString returns the text with a
+                // "TreeNode: " prefix, which is stripped for display.
+                if(node.Text.Contains(str))
                 {
                     System.Windows.Forms.Label label = new System.Windows.Forms.Label();
                     label.Tag = node.Tag;
