@@ -170,8 +170,9 @@ namespace Utils
                 int bytesRead = client.EndReceive(ar);
                 if (bytesRead > 0)
                 {
-                    // The decoder keeps a character split between two reads whole.
-                    char[] chars = new char[StateObject.BufferSize];
+                    // The decoder keeps a character split between two reads whole; its count
+                    // includes the bytes it holds back from the last read.
+                    char[] chars = new char[state.decoder.GetCharCount(state.buffer, 0, bytesRead)];
                     state.sb.Append(chars, 0, state.decoder.GetChars(state.buffer, 0, bytesRead, chars, 0));
                     string rest = state.sb.ToString();
                     int end;
