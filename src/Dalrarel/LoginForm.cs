@@ -6,7 +6,7 @@ using Utils;
 namespace Dalrarel
 {
     /// <summary>
-    /// 登录窗口: the user code goes to SocketConnect.meTaliLogin, and success opens the main window.
+    /// 登录窗口: the user code goes to SocketConnect.metalkLogin, and success opens the main window.
     /// </summary>
     public class LoginForm : Form
     {
@@ -22,9 +22,9 @@ namespace Dalrarel
 
         private void login_Click(object sender, EventArgs e)
         {
-            // meTaliLogin saves the answer under CURRENT_USER, so it is set first.
+            // metalkLogin saves the answer under CURRENT_USER, so it is set first.
             HttpUtil.CURRENT_USER = userCode.Text.Trim();
-            if (SocketConnect.meTaliLogin(HttpUtil.CURRENT_USER))
+            if (SocketConnect.metalkLogin(HttpUtil.CURRENT_USER))
             {
                 MainForm mainForm = new MainForm();
                 // The login window is the one Application.Run waits for: closing it with the main

@@ -30,7 +30,7 @@ namespace Utils
         }
 
         /// <summary>
-        /// The login answer that SocketConnect.meTaliLogin saved for the current user.
+        /// The login answer that SocketConnect.metalkLogin saved for the current user.
         /// </summary>
         private static JObject readLogin()
         {

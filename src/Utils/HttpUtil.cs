@@ -9,7 +9,7 @@ namespace Utils
     public class HttpUtil
     {
         public static readonly string SERVER = ConfigurationManager.AppSettings["server"];
-        public static readonly string METALK_LGOIN = SERVER + "user/login";
+        public static readonly string METALK_LOGIN = SERVER + "user/login";
         public static readonly string SOCKET_NODES_URL = SERVER + "socket/nodes";
         public static readonly string ORG_MEMBERS = SERVER + "org/members";
         public static readonly string CREATE_QUN = SERVER + "group/create";

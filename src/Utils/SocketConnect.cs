@@ -14,9 +14,9 @@ namespace Utils
         private static String response = String.Empty;
         private Dalrarel.MainForm mainForm;
 
-        public SocketConnect(Dalrarel.MainForm MainForm)
+        public SocketConnect(Dalrarel.MainForm mainForm)
         {
-            this.mainForm = MainForm;
+            this.mainForm = mainForm;
         }
 
         private ManualResetEvent connectDone = new ManualResetEvent(false);
@@ -31,15 +31,14 @@ namespace Utils
         /// <summary>
         /// Metalk服务器独立登录
         /// </summary>
-        public static bool meTaliLogin(string userCode)
+        public static bool metalkLogin(string userCode)
         {
             // The user code goes through JsonConvert.ToString so quotes and backslashes in it are
             // escaped, and the JSON body stays well-formed.
             string reqString = "{\"baseRequest\":{\"customer_id\":\"1\",\"uid\":\"23622391649384525\",\"deviceID\":\"\",\"deviceType\":\"iOS\",\"token\":\"\"},\"userName\":" 
                 + JsonConvert.ToString(userCode) + ",\"password\":\"1\"}";
-            string result = RequestUtil.HttpPost(HttpUtil.METALK_LGOIN, reqString, null);
+            string result = RequestUtil.HttpPost(HttpUtil.METALK_LOGIN, reqString, null);
             JObject jObjRet = (JObject)JsonConvert.DeserializeObject(result);
-            jObjRet = (JObject)JsonConvert.DeserializeObject(result);
             string ret = jObjRet["baseResponse"]["ret"].ToString();
             // Only ret "0" counts as success; on success the returned uid becomes the id used
             // later for node lookup and subscription.
@@ -79,7 +78,7 @@ namespace Utils
             string[] server = null;
             // Any ret other than "0" leaves without creating a socket, so socket stays null and
             // the later calls here are not reached.
-            if ("0".Equals(jObjRet["ret"].ToString() ?? ""))
+            if ("0".Equals(jObjRet["ret"].ToString()))
             {
                 retString = jObjRet["data"]["server"].ToString();
                 server = retString.Split(new char[] { ':' });
@@ -110,7 +109,7 @@ namespace Utils
             this.Send(postMsg);
 
             // The read loop is started only after the subscribe is queued.
-            Sreceive();
+            Receive();
 
             heartBeat = new Thread(new ThreadStart(this.heartBeatTask));
             heartBeat.Start();
@@ -142,7 +141,7 @@ namespace Utils
             }
         }
 
-        public void Sreceive()
+        public void Receive()
         {
             try
             {
@@ -153,9 +152,8 @@ namespace Utils
                 // Begin receiving the data from the remote device.
                 socket.BeginReceive(state.buffer, 0, StateObject.BufferSize, SocketFlags.None, new AsyncCallback(ReceiveCallback), state);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                e.StackTrace.ToString();
                 Console.WriteLine("断线了");
             }
         }
@@ -242,12 +240,10 @@ namespace Utils
 
         public void SendCallback(IAsyncResult ar)
         {
-            Socket client = socket;
-
             try
             {
                 // Complete sending the data to the remote device.
-                int bytesSent = client.EndSend(ar);
+                socket.EndSend(ar);
             }
             catch (Exception e)
             {

@@ -24,7 +24,7 @@ namespace Dalrarel.Tests
         {
             HttpUtil.CURRENT_USER = "nobody";
 
-            Assert.False(SocketConnect.meTaliLogin("nobody"));
+            Assert.False(SocketConnect.metalkLogin("nobody"));
         }
     }
 }

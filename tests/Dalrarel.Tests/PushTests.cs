@@ -47,7 +47,7 @@ namespace Dalrarel.Tests
             SocketConnect connect = new SocketConnect(main);
             using (Socket server = Connect(connect, listener))
             {
-                connect.Sreceive();
+                connect.Receive();
                 server.Send(Encoding.UTF8.GetBytes("$2\r\nOK\r\n"));
                 Thread.Sleep(300);
                 string first = Chunk(group.Id, "一");
