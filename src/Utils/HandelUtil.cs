@@ -16,12 +16,12 @@ namespace Utils
             return (result["memberList"] ?? new JArray()).ToObject<List<GroupMember>>();
         }
 
-        public static bool deleteGroup(GroupChat group, List<GroupMember> members)
+        public static bool deleteGroupMember(GroupChat group, List<GroupMember> members)
         {
             return "0".Equals(post(HttpUtil.DELETE_MEMBERS, group, members)["baseResponse"]["ret"].ToString());
         }
 
-        public static bool addGroup(GroupChat group, List<GroupMember> members)
+        public static bool addGroupMember(GroupChat group, List<GroupMember> members)
         {
             return "0".Equals(post(HttpUtil.ADD_MEMBERS, group, members)["baseResponse"]["ret"].ToString());
         }

@@ -142,8 +142,8 @@ namespace Dalrarel.Tests
             GroupChat unknown = new GroupChat { Id = "none@chatroom" };
             List<GroupMember> members = new List<GroupMember> { new GroupMember { uid = "10002", userName = "10002", nickName = "李四" } };
 
-            Assert.False(HandelUtil.addGroup(unknown, members));
-            Assert.False(HandelUtil.deleteGroup(unknown, members));
+            Assert.False(HandelUtil.addGroupMember(unknown, members));
+            Assert.False(HandelUtil.deleteGroupMember(unknown, members));
             Assert.Empty(HandelUtil.getGroupMember(unknown));
         }
     }

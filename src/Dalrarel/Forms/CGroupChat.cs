@@ -274,7 +274,7 @@ namespace Dalrarel.Forms
                 // the remaining steps or the refresh.
                 if (delList.Count>0)
                 {
-                    bool flag=HandelUtil.deleteGroup(currentGroup, delList);
+                    bool flag=HandelUtil.deleteGroupMember(currentGroup, delList);
                     if (!flag)
                     {
                         MessageBox.Show("删除人员失败", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -282,7 +282,7 @@ namespace Dalrarel.Forms
                 }
                 if (addList.Count>0)
                 {
-                    bool flag=HandelUtil.addGroup(currentGroup, addList);
+                    bool flag=HandelUtil.addGroupMember(currentGroup, addList);
                     if (!flag)
                     {
                         MessageBox.Show("增加人员失败人员失败", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
