@@ -21,7 +21,7 @@ namespace Dalrarel.Tests
         {
             MainForm main = Login("zhangsan");
             CGroupChat dialog = OpenCreate(main);
-            Node(Find<TreeView>(dialog, "contractsTree"), "李四").Checked = true;
+            Node(Find<TreeView>(dialog, "contactsTree"), "李四").Checked = true;
             TextBox search = Find<TextBox>(dialog, "personSearch");
             Raise(search, "OnEnter", System.EventArgs.Empty);
             search.Text = "王五";
@@ -29,7 +29,7 @@ namespace Dalrarel.Tests
             search.Text = "王";
             Assert.True(firstHit.IsDisposed);
             Click(Find<Panel>(dialog, "SearchPanel").Controls.Cast<Label>().Single(l => l.Text == "王五"));
-            Click(Find<Button>(dialog, "button1"));
+            Click(Find<Button>(dialog, "selected"));
             Find<TextBox>(dialog, "groupName").Text = "项目组";
             Click(Find<Button>(dialog, "confirm"));
 
@@ -59,8 +59,8 @@ namespace Dalrarel.Tests
             foreach (string button in new[] { "cancel", "close" })
             {
                 CGroupChat dialog = OpenCreate(main);
-                Node(Find<TreeView>(dialog, "contractsTree"), "李四").Checked = true;
-                Click(Find<Button>(dialog, "button1"));
+                Node(Find<TreeView>(dialog, "contactsTree"), "李四").Checked = true;
+                Click(Find<Button>(dialog, "selected"));
                 Click(Find<Control>(dialog, button));
                 Assert.True(dialog.IsDisposed);
             }
@@ -105,14 +105,14 @@ namespace Dalrarel.Tests
             MainForm main = Login("zhangsan");
             GroupChat group = CreateGroup(main, "编辑组", "李四", "王五");
             CGroupChat dialog = OpenEdit(main, group);
-            TreeView contacts = Find<TreeView>(dialog, "contractsTree");
+            TreeView contacts = Find<TreeView>(dialog, "contactsTree");
             TreeView members = Find<TreeView>(dialog, "groupTree");
             Assert.Equal(new[] { "李四", "王五" }, Texts(members));
             Assert.Equal(new[] { "李四", "王五" }, contacts.Nodes.Cast<TreeNode>().Where(n => n.Checked).Select(n => n.Text));
 
             DoubleClick(members, "李四");
             Node(contacts, "赵六").Checked = true;
-            Click(Find<Button>(dialog, "button1"));
+            Click(Find<Button>(dialog, "selected"));
             Click(Find<Button>(dialog, "confirm"));
 
             Assert.Equal(new[] { "张三", "王五", "赵六" }, ServerMembers(group));
@@ -127,8 +127,8 @@ namespace Dalrarel.Tests
             CGroupChat dialog = OpenEdit(main, group);
 
             DoubleClick(Find<TreeView>(dialog, "groupTree"), "李四");
-            Node(Find<TreeView>(dialog, "contractsTree"), "李四").Checked = true;
-            Click(Find<Button>(dialog, "button1"));
+            Node(Find<TreeView>(dialog, "contactsTree"), "李四").Checked = true;
+            Click(Find<Button>(dialog, "selected"));
             Click(Find<Button>(dialog, "confirm"));
 
             // Sending the removal and the addition would move 李四 to the end.

@@ -149,9 +149,9 @@ namespace Dalrarel.Tests
             CGroupChat dialog = OpenCreate(main);
             foreach (string colleague in colleagues)
             {
-                Node(Find<TreeView>(dialog, "contractsTree"), colleague).Checked = true;
+                Node(Find<TreeView>(dialog, "contactsTree"), colleague).Checked = true;
             }
-            Click(Find<Button>(dialog, "button1"));
+            Click(Find<Button>(dialog, "selected"));
             Find<TextBox>(dialog, "groupName").Text = name;
             Click(Find<Button>(dialog, "confirm"));
             return SerializableFileUtil<GroupChat>.Read(MainForm.currentOrg.Code + "qunList").Last();

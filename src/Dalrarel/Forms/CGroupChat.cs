@@ -38,20 +38,20 @@ namespace Dalrarel.Forms
         private System.Windows.Forms.Panel contacts;
         private System.Windows.Forms.Panel group;
         private System.Windows.Forms.TreeView groupTree;
-        private System.Windows.Forms.TreeView contractsTree;
+        private System.Windows.Forms.TreeView contactsTree;
 
         private System.Windows.Forms.Button confirm;
         private System.Windows.Forms.Button cancel;
         private System.Windows.Forms.TextBox groupNameLabel;
         private System.Windows.Forms.TextBox groupName;
         private System.Windows.Forms.TextBox personSearch;
-        private System.Windows.Forms.TextBox textBox1;
+        private System.Windows.Forms.TextBox selectedLabel;
         private System.Windows.Forms.Panel HeadPanel;
         private System.Windows.Forms.Label title;
         private PictureBox close;
         private PictureBox minimize;
         private System.Windows.Forms.Panel SearchPanel;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button selected;
 
 		/// <summary>
 		/// Required designer variable.
@@ -92,10 +92,10 @@ namespace Dalrarel.Forms
             {
                 // The nodes are cloned because a TreeNode can sit in only one tree, and ticking
                 // the clones leaves the shared employees array untouched.
-                contractsTree.Nodes.Add((TreeNode)employees[i].Clone());
+                contactsTree.Nodes.Add((TreeNode)employees[i].Clone());
             }
-            contractsTree.CheckBoxes = true;
-            contractsTree.NodeMouseClick += new TreeNodeMouseClickEventHandler(contractsTree_NodeMouseClick);
+            contactsTree.CheckBoxes = true;
+            contactsTree.NodeMouseClick += new TreeNodeMouseClickEventHandler(contactsTree_NodeMouseClick);
             groupTree.NodeMouseDoubleClick += new TreeNodeMouseClickEventHandler(groupTree_NodeMouseDoubleClick);
             if (currentGroup !=null)
             {
@@ -123,7 +123,7 @@ namespace Dalrarel.Forms
                     groupMemberNode.Text = member.nickName;
                     groupMemberNode.Tag = member;
                     groupTree.Nodes.Add(groupMemberNode);
-                    foreach (TreeNode organNode in contractsTree.Nodes)
+                    foreach (TreeNode organNode in contactsTree.Nodes)
                     {
                         // Contacts are matched to members by display name only. Two colleagues
                         // with the same name would both be ticked.
@@ -146,15 +146,15 @@ namespace Dalrarel.Forms
                  // hold, compared by text. Unticking here never removes anyone; removal is done by
                  // double-clicking in groupTree.
                  bool flag = false;
-                foreach(TreeNode itmes in contractsTree.Nodes)//组织节点
+                foreach(TreeNode item in contactsTree.Nodes)//组织节点
                 {
                     
-                    if (itmes.Checked)
+                    if (item.Checked)
                     {
                         flag = false;
-                        foreach(TreeNode childItmes in groupTree.Nodes)
+                        foreach(TreeNode childItem in groupTree.Nodes)
                         {
-                            if (itmes.Text.Equals(childItmes.Text))
+                            if (item.Text.Equals(childItem.Text))
                             {
                                 flag = true;
                                 break;
@@ -162,9 +162,9 @@ namespace Dalrarel.Forms
                         }
                         if (!flag)
                         {
-                            groupTree.Nodes.Add((TreeNode)itmes.Clone());
+                            groupTree.Nodes.Add((TreeNode)item.Clone());
                             GroupMember member = new GroupMember();
-                            Employee employee = (Employee)itmes.Tag;
+                            Employee employee = (Employee)item.Tag;
                             member.uid = employee.Id;
                             member.userName = employee.Id;
                             member.nickName = employee.Name;
@@ -184,9 +184,9 @@ namespace Dalrarel.Forms
             {
             // In create mode groupTree is rebuilt from the ticked contacts every time.
             groupTree.Nodes.Clear();
-            foreach (TreeNode itmes in contractsTree.Nodes)
+            foreach (TreeNode item in contactsTree.Nodes)
             {
-                if (itmes.Checked)groupTree.Nodes.Add((TreeNode)itmes.Clone());
+                if (item.Checked)groupTree.Nodes.Add((TreeNode)item.Clone());
             }
             if (groupTree.Nodes.Count > 0)
             {
@@ -378,7 +378,7 @@ namespace Dalrarel.Forms
 
             return null;
         }
-        private void contractsTree_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+        private void contactsTree_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
         }
 
@@ -406,12 +406,12 @@ namespace Dalrarel.Forms
                 // A member added and then removed in the same session lands in both lists;
                 // confirm_Click cancels such pairs before calling the server.
                 delList.Add(groupMember);
-                foreach(TreeNode contract in contractsTree.Nodes)
+                foreach(TreeNode contact in contactsTree.Nodes)
                 {
 
-                    if (groupMember.nickName.Equals(contract.Text))
+                    if (groupMember.nickName.Equals(contact.Text))
                     {
-                        contract.Checked = false;
+                        contact.Checked = false;
                         break;
                     }
                 }
@@ -639,7 +639,7 @@ namespace Dalrarel.Forms
         {
             System.Windows.Forms.Label label = (System.Windows.Forms.Label)sender;
             Employee emp = (Employee)label.Tag;
-            foreach (TreeNode node in contractsTree.Nodes)
+            foreach (TreeNode node in contactsTree.Nodes)
             {
                 // This compares references. The cloned contact nodes keep the same Tag object as
                 // the employees array, so a search hit finds its contact.
@@ -675,7 +675,7 @@ namespace Dalrarel.Forms
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CGroupChat));
             this.contacts = new System.Windows.Forms.Panel();
             this.SearchPanel = new System.Windows.Forms.Panel();
-            this.contractsTree = new System.Windows.Forms.TreeView();
+            this.contactsTree = new System.Windows.Forms.TreeView();
             this.group = new System.Windows.Forms.Panel();
             this.groupTree = new System.Windows.Forms.TreeView();
             this.confirm = new System.Windows.Forms.Button();
@@ -683,13 +683,13 @@ namespace Dalrarel.Forms
             this.groupNameLabel = new System.Windows.Forms.TextBox();
             this.groupName = new System.Windows.Forms.TextBox();
             this.personSearch = new System.Windows.Forms.TextBox();
-            this.textBox1 = new System.Windows.Forms.TextBox();
+            this.selectedLabel = new System.Windows.Forms.TextBox();
             this.HeadPanel = new System.Windows.Forms.Panel();
             this.close = new System.Windows.Forms.PictureBox();
             this.minimize = new System.Windows.Forms.PictureBox();
             this.title = new System.Windows.Forms.Label();
             this.ClearBox = new System.Windows.Forms.PictureBox();
-            this.button1 = new System.Windows.Forms.Button();
+            this.selected = new System.Windows.Forms.Button();
             this.contacts.SuspendLayout();
             this.group.SuspendLayout();
             this.HeadPanel.SuspendLayout();
@@ -702,7 +702,7 @@ namespace Dalrarel.Forms
             // 
             this.contacts.BackColor = System.Drawing.Color.White;
             this.contacts.Controls.Add(this.SearchPanel);
-            this.contacts.Controls.Add(this.contractsTree);
+            this.contacts.Controls.Add(this.contactsTree);
             this.contacts.Location = new System.Drawing.Point(12, 109);
             this.contacts.Name = "contacts";
             this.contacts.Size = new System.Drawing.Size(220, 341);
@@ -716,12 +716,12 @@ namespace Dalrarel.Forms
             this.SearchPanel.Size = new System.Drawing.Size(220, 341);
             this.SearchPanel.TabIndex = 9;
             // 
-            // contractsTree
+            // contactsTree
             // 
-            this.contractsTree.Location = new System.Drawing.Point(0, 0);
-            this.contractsTree.Name = "contractsTree";
-            this.contractsTree.Size = new System.Drawing.Size(220, 341);
-            this.contractsTree.TabIndex = 0;
+            this.contactsTree.Location = new System.Drawing.Point(0, 0);
+            this.contactsTree.Name = "contactsTree";
+            this.contactsTree.Size = new System.Drawing.Size(220, 341);
+            this.contactsTree.TabIndex = 0;
             // 
             // group
             // 
@@ -808,16 +808,16 @@ namespace Dalrarel.Forms
             this.personSearch.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.personSearch_KeyPress);
             this.personSearch.Leave += new System.EventHandler(this.personSearch_Leave);
             // 
-            // textBox1
+            // selectedLabel
             // 
-            this.textBox1.BackColor = System.Drawing.Color.White;
-            this.textBox1.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.textBox1.Font = new System.Drawing.Font("新宋体", 10.5F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            this.textBox1.Location = new System.Drawing.Point(270, 87);
-            this.textBox1.Name = "textBox1";
-            this.textBox1.Size = new System.Drawing.Size(220, 16);
-            this.textBox1.TabIndex = 6;
-            this.textBox1.Text = "已选人员(双击移除):";
+            this.selectedLabel.BackColor = System.Drawing.Color.White;
+            this.selectedLabel.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.selectedLabel.Font = new System.Drawing.Font("新宋体", 10.5F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+            this.selectedLabel.Location = new System.Drawing.Point(270, 87);
+            this.selectedLabel.Name = "selectedLabel";
+            this.selectedLabel.Size = new System.Drawing.Size(220, 16);
+            this.selectedLabel.TabIndex = 6;
+            this.selectedLabel.Text = "已选人员(双击移除):";
             // 
             // HeadPanel
             // 
@@ -881,16 +881,16 @@ namespace Dalrarel.Forms
             this.ClearBox.TabStop = false;
             this.ClearBox.Click += new System.EventHandler(this.ClearBox_Click);
             // 
-            // button1
+            // selected
             // 
-            this.button1.FlatStyle = System.Windows.Forms.FlatStyle.System;
-            this.button1.Location = new System.Drawing.Point(233, 244);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(34, 39);
-            this.button1.TabIndex = 9;
-            this.button1.Text = ">>";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.selected_Click);
+            this.selected.FlatStyle = System.Windows.Forms.FlatStyle.System;
+            this.selected.Location = new System.Drawing.Point(233, 244);
+            this.selected.Name = "selected";
+            this.selected.Size = new System.Drawing.Size(34, 39);
+            this.selected.TabIndex = 9;
+            this.selected.Text = ">>";
+            this.selected.UseVisualStyleBackColor = true;
+            this.selected.Click += new System.EventHandler(this.selected_Click);
             // 
             // CGroupChat
             // 
@@ -898,10 +898,10 @@ namespace Dalrarel.Forms
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.White;
             this.ClientSize = new System.Drawing.Size(498, 490);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.selected);
             this.Controls.Add(this.ClearBox);
             this.Controls.Add(this.HeadPanel);
-            this.Controls.Add(this.textBox1);
+            this.Controls.Add(this.selectedLabel);
             this.Controls.Add(this.personSearch);
             this.Controls.Add(this.groupName);
             this.Controls.Add(this.groupNameLabel);
