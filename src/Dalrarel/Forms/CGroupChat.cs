@@ -350,22 +350,21 @@ namespace Dalrarel.Forms
                 topic = "我的群";
             }
             JavaScriptSerializer serializer = new JavaScriptSerializer();
-            String members1 = serializer.Serialize(memberList);
             string json = "{\"baseRequest\":{\"uid\":\"" 
                 + uid 
                 +"\",\"deviceID\":\"e907195984764735\",\"deviceType\": \"android\",\"token\":\"" 
                 + token + "\"},\"topic\":" 
                 + JsonConvert.ToString(topic) +",\"memberCount\":" 
                 + memberList.Count + ",\"memberList\":" 
-                + members1 +"}";
+                + serializer.Serialize(memberList) +"}";
             string result = RequestUtil.HttpPost(HttpUtil.CREATE_QUN, json, null);
-            JObject ReLogin = (JObject)JsonConvert.DeserializeObject(result);
+            JObject jObjRet = (JObject)JsonConvert.DeserializeObject(result);
             // Only a baseResponse.ret of "0" counts as success. The returned ChatRoomName becomes
             // the group Id, and the group is added to the locally saved list, whose key is the
             // organisation code followed by "qunList".
-            if (ReLogin["baseResponse"]["ret"].ToString().Equals("0"))
+            if (jObjRet["baseResponse"]["ret"].ToString().Equals("0"))
             {
-                string groupId = ReLogin["ChatRoomName"].ToString();
+                string groupId = jObjRet["ChatRoomName"].ToString();
                 GroupChat group = new GroupChat();
                 group.Name = topic;
                 group.Id = groupId;
@@ -437,17 +436,15 @@ namespace Dalrarel.Forms
         private void minimize_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             minimize.Image = global::Dalrarel.Properties.Resources.最小化内;
-            minimize.Padding = new Padding(0 + 1, 0 + 1, 0, 0);
-            Color menuColor = Color.FromArgb(68, 83, 102);
-            minimize.BackColor = menuColor;
+            minimize.Padding = new Padding(1, 1, 0, 0);
+            minimize.BackColor = Color.FromArgb(68, 83, 102);
             minimize.Refresh();
         }
         private void minimize_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             minimize.Image = global::Dalrarel.Properties.Resources.最小化内2;
-            Color menuColor = Color.FromArgb(54, 65, 80);
-            minimize.BackColor = menuColor;
-            minimize.Padding = new Padding(0 + 0, 0 + 0, 0, 0);
+            minimize.BackColor = Color.FromArgb(54, 65, 80);
+            minimize.Padding = new Padding(0, 0, 0, 0);
             minimize.Refresh();
         }
         private void minimize_Click(object sender, System.EventArgs e) //单击最小化按钮时
@@ -472,19 +469,17 @@ namespace Dalrarel.Forms
         private void close_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             close.Image = global::Dalrarel.Properties.Resources.关闭内;
-            close.Padding = new Padding(0 + 1, 0 + 1, 0, 0);
-            Color menuColor = System.Drawing.Color.FromArgb(225, 115, 115);
-            close.BackColor = menuColor;
+            close.Padding = new Padding(1, 1, 0, 0);
+            close.BackColor = System.Drawing.Color.FromArgb(225, 115, 115);
             close.Refresh();
         }
         private void close_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
 
             close.Image = global::Dalrarel.Properties.Resources.关闭内2;
-            close.Padding = new Padding(0 + 0, 0 + 0, 0, 0);
+            close.Padding = new Padding(0, 0, 0, 0);
 
-            Color menuColor = Color.FromArgb(54, 65, 80);
-            close.BackColor = menuColor;
+            close.BackColor = Color.FromArgb(54, 65, 80);
             close.Refresh();
         }
         private void close_Click(object sender, System.EventArgs e) //注册关闭按钮的Click事件
@@ -496,8 +491,7 @@ namespace Dalrarel.Forms
 
         private void confirm_MouseEnter(object sender, EventArgs e)
         {
-            Color c = System.Drawing.Color.FromArgb(152, 182, 214);
-            confirm.FlatAppearance.BorderColor = c;
+            confirm.FlatAppearance.BorderColor = System.Drawing.Color.FromArgb(152, 182, 214);
             confirm.BackColor = System.Drawing.Color.White;
         }
 
@@ -522,8 +516,7 @@ namespace Dalrarel.Forms
 
         private void cancel_MouseEnter(object sender, EventArgs e)
         {
-            Color c = System.Drawing.Color.FromArgb(152, 182, 214);
-            cancel.FlatAppearance.BorderColor = c;
+            cancel.FlatAppearance.BorderColor = System.Drawing.Color.FromArgb(152, 182, 214);
             cancel.BackColor = System.Drawing.Color.White;
         }
 
