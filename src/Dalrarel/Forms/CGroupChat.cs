@@ -333,9 +333,9 @@ namespace Dalrarel.Forms
             // The current user always goes first in the list, so memberCount is the number of
             // picked colleagues plus one. Example: picking 3 people sends memberCount 4.
             memberList.Add(groupMe);
-            foreach (TreeNode members in selectMembers)
+            foreach (TreeNode node in selectMembers)
             {
-                Employee e = (Employee)members.Tag;
+                Employee e = (Employee)node.Tag;
                 GroupMember member = new GroupMember();
                 member.uid = e.Id;
                 member.userName = e.Id;
